@@ -1,0 +1,121 @@
+using System;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Floating
+{
+    /// <summary>
+    /// Rigid body state: x is position, p is momentum, q is orientation, L is angular momentum, and
+    /// ssam scales momentum into velocity the way a mass reciprocal would.
+    /// </summary>
+    class Boat
+    {
+        private Model memodel;
+        private Vector3[] hitpoint;
+        Vector3 x;
+        Vector3 p;
+        float ssam;
+        Quaternion q;
+        Vector3 L;
+        Matrix Iinv;
+
+        Vector3 impulse;
+        Vector3 impulsePoint;
+        
+        public Boat()
+        {
+            x = Vector3.Zero;
+            q = Quaternion.Identity;
+            // Starts tilted by 0.03 radians about the axis Forward × Up, overwriting the identity
+            // set just above.
+            q = Quaternion.CreateFromAxisAngle(Vector3.Cross(Vector3.Forward, Vector3.Up), 0.03f);
+            ssam = 0.01f;
+            p = new Vector3(1, 0, 1.1f);
+            L = new Vector3(0, 1, 0);
+            hitpoint = new Vector3[4];
+            // Four hull corners in model space, 10 units long and 2 wide, just below the origin;
+            // only these points feel buoyancy.
+            hitpoint[0] = new Vector3(-5f, -0.55f, -1);
+            hitpoint[1] = new Vector3(5f, -0.55f, -1);
+            hitpoint[2] = new Vector3(5f, -0.55f, 1);
+            hitpoint[3] = new Vector3(-5f, -0.55f, 1);
+
+            // A constant diagonal inverse inertia in body axes, so the spin rate per axis is L
+            // scaled by 0.08, 1.5 and 0.1. With L = (0,1,0) the boat turns at 1.5 rad/s about Y.
+            Iinv = new Matrix(0.08f, 0, 0, 0,
+                              0, 1.5f, 0, 0,
+                              0, 0, 0.1f, 0,
+                              0, 0, 0, 1);
+        }
+
+        public void setModel(Model m)
+        {
+            memodel = m;
+        }
+        /// <summary>
+        /// The impulse is held only until the next Update, which adds it to momentum once and
+        /// clears it. A second call in the same frame replaces the first.
+        /// </summary>
+        public void Strike(Vector3 impact, Vector3 impactpoint)
+        {
+            impulse = impact;
+            impulsePoint = impactpoint;
+        }
+        public void Draw(Matrix inview, Matrix inproj)
+        {
+            Matrix m;
+            foreach (ModelMesh mesh in memodel.Meshes)
+            {
+                foreach (BasicEffect be in mesh.Effects)
+                {
+                    // Scale, then rotate, then translate, so the mesh spins about its own origin
+                    // before it is placed at x.
+                    m = Matrix.CreateScale(0.25f);
+                    m = Matrix.Multiply(m, Matrix.CreateFromQuaternion(q));
+                    m = Matrix.Multiply(m, Matrix.CreateTranslation(x));
+                    be.World = m;
+                    be.View = inview;
+                    be.Projection = inproj;
+                    be.EnableDefaultLighting();
+                }
+                mesh.Draw();
+            }
+        }
+        public void Update(GameTime gt)
+        {
+            Vector3 force = Vector3.Zero;
+            Vector3 torque = Vector3.Zero;
+            Matrix rotMatrix = Matrix.CreateFromQuaternion(q) * Matrix.CreateTranslation(x);
+            force = Vector3.Zero;
+            // Gravity is -0.098 / ssam; with ssam = 0.01 that is -9.8.
+            force += Vector3.Up * (-0.098f / ssam);
+            for (int i = 0; i < 4;i++ )
+            {
+                Vector3 point = Vector3.Transform(hitpoint[i], rotMatrix);
+                if (point.Y < 0)
+                {
+                    // Buoyancy is linear in depth: a corner 0.5 below sea level pushes up with 3.
+                    // Corners above the surface add nothing.
+                    Vector3 f = Vector3.Up * -point.Y * 6;
+                    force += f;
+                }
+            }
+
+            // Position advances with the momentum from the previous step, before this frame's
+            // force is applied.
+            x += p * ssam * (float)gt.ElapsedGameTime.TotalSeconds;
+
+            Vector3 angularVelocity = Vector3.Transform(L, Iinv);
+            // Integrates dq/dt = ½ ω q. Adding the derivative drifts q off unit length, so it is
+            // renormalized on the next line.
+            q += Quaternion.Multiply(new Quaternion(angularVelocity * 0.5f * (float)gt.ElapsedGameTime.TotalSeconds, 0f), q);
+            q.Normalize();
+            p += force * (float)gt.ElapsedGameTime.TotalSeconds;
+            p += impulse;
+
+            impulsePoint = Vector3.Zero;
+            impulse = Vector3.Zero;
+        }
+    }
+}
