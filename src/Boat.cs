@@ -42,7 +42,8 @@ namespace Floating
             hitpoint[3] = new Vector3(-5f, -0.55f, 1);
 
             // A constant diagonal inverse inertia in body axes, so the spin rate per axis is L
-            // scaled by 0.08, 1.5 and 0.1. With L = (0,1,0) the boat turns at 1.5 rad/s about Y.
+            // scaled by 0.08, 1.5 and 0.1. With L = (0,1,0) the boat turns at about 1.5 rad/s
+            // about Y.
             Iinv = new Matrix(0.08f, 0, 0, 0,
                               0, 1.5f, 0, 0,
                               0, 0, 0.1f, 0,
@@ -55,7 +56,8 @@ namespace Floating
         }
         /// <summary>
         /// The impulse is held only until the next Update, which adds it to momentum once and
-        /// clears it. A second call in the same frame replaces the first.
+        /// clears it, and adds impactpoint x impulse to angular momentum, impactpoint being taken
+        /// from the boat's centre. A second call in the same frame replaces the first.
         /// </summary>
         public void Strike(Vector3 impact, Vector3 impactpoint)
         {
@@ -99,6 +101,7 @@ namespace Floating
                     // Corners above the surface add nothing.
                     Vector3 f = Vector3.Up * -point.Y * 6;
                     force += f;
+                    torque += Vector3.Cross(point - x, f);
                 }
             }
 
@@ -106,13 +109,18 @@ namespace Floating
             // force is applied.
             x += p * ssam * (float)gt.ElapsedGameTime.TotalSeconds;
 
-            Vector3 angularVelocity = Vector3.Transform(L, Iinv);
+            // Unlike position, the turn uses this frame's torque at once: turning with the old L
+            // would let the stiff pitch of the long hull grow every step.
+            L += torque * (float)gt.ElapsedGameTime.TotalSeconds;
+            Matrix R = Matrix.CreateFromQuaternion(q);
+            Vector3 angularVelocity = Vector3.Transform(L, Matrix.Transpose(R) * Iinv * R);
             // Integrates dq/dt = ½ ω q. Adding the derivative drifts q off unit length, so it is
             // renormalized on the next line.
             q += Quaternion.Multiply(new Quaternion(angularVelocity * 0.5f * (float)gt.ElapsedGameTime.TotalSeconds, 0f), q);
             q.Normalize();
             p += force * (float)gt.ElapsedGameTime.TotalSeconds;
             p += impulse;
+            L += Vector3.Cross(impulsePoint, impulse);
 
             impulsePoint = Vector3.Zero;
             impulse = Vector3.Zero;

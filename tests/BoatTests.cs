@@ -88,22 +88,56 @@ namespace Floating.Tests
             }
         }
 
-        [Fact]
-        public void SpinsAboutYAtIinvTimesL()
+        Vector3 Axis(Boat boat, Vector3 bodyAxis)
         {
-            // L = (0, 1, 0) and Iinv's 1.5 about Y: 1.5 rad/s, so 0.75 rad after half a second.
-            Boat boat = NewBoat();
-            for (int i = 0; i < 30; i++)
-            {
-                boat.Update(step);
-            }
             Vector3 scale, translation;
             Quaternion rotation;
             World(boat).Decompose(out scale, out rotation, out translation);
-            // The start tilt is about X, so the X axis shows the turn about Y alone.
-            Vector3 axis = Vector3.Transform(Vector3.UnitX, rotation);
-            Assert.Equal(1.5f * 30 * dt, (float)Math.Atan2(-axis.Z, axis.X), 0.001f);
-            Assert.Equal(0, axis.Y, 0.0001f);
+            return Vector3.Transform(bodyAxis, rotation);
+        }
+
+        float Tilt(Boat boat)
+        {
+            return (float)Math.Acos(Math.Min(1, Axis(boat, Vector3.UnitY).Y));
+        }
+
+        [Fact]
+        public void SpinsAboutYAtIinvTimesLInBodyAxes()
+        {
+            // L = (0, 1, 0) falls on the body's Y, tilted 0.03 about X, and on its Z, with Iinv's
+            // 1.5 and 0.1: the first step turns at 1.5 cos² + 0.1 sin² about Y and dips the X axis
+            // at 1.4 sin cos about Z. Later steps add the buoyancy's torque.
+            float sin = (float)Math.Sin(0.03), cos = (float)Math.Cos(0.03);
+            Boat boat = NewBoat();
+            boat.Update(step);
+            // The start tilt is about X, so the X axis shows the turn alone.
+            Vector3 axis = Axis(boat, Vector3.UnitX);
+            Assert.Equal(1.5f * cos * cos + 0.1f * sin * sin, (float)Math.Atan2(-axis.Z, axis.X) / dt, 0.001f);
+            Assert.Equal(1.4f * sin * cos * dt, axis.Y, 0.0001f);
+        }
+
+        [Fact]
+        public void AnOffCentreStrikeTipsItAndBuoyancyRightsIt()
+        {
+            // Space's strike at (1, 0, 1) from the centre turns the impulse into angular momentum.
+            Boat centre = NewBoat();
+            Boat side = NewBoat();
+            centre.Strike(Vector3.Up, Vector3.Zero);
+            side.Strike(Vector3.Up, new Vector3(1, 0, 1));
+            float highest = 0;
+            for (int i = 1; i <= 600; i++)
+            {
+                centre.Update(step);
+                side.Update(step);
+                if (i == 18)
+                {
+                    Assert.True(Math.Abs(Tilt(side) - Tilt(centre)) > 0.01f, "tilt " + Tilt(side));
+                }
+                highest = Math.Max(highest, Tilt(side));
+            }
+            // The deeper corners push harder and turn it back; with no torque from them it
+            // tumbles past 1 radian in these ten seconds.
+            Assert.True(highest < 0.2f, "tilted as far as " + highest);
         }
 
         [Fact]
