@@ -7,7 +7,7 @@ namespace Floating
 {
     /// <summary>
     /// Rigid body state: x is position, p is momentum, q is orientation, L is angular momentum, and
-    /// ssam scales momentum into velocity the way a mass reciprocal would.
+    /// inverseMass is the mass reciprocal that scales momentum into velocity.
     /// </summary>
     class Boat
     {
@@ -15,7 +15,7 @@ namespace Floating
         private Vector3[] hitpoint;
         Vector3 x;
         Vector3 p;
-        float ssam;
+        float inverseMass;
         Quaternion q;
         Vector3 L;
         Matrix Iinv;
@@ -30,7 +30,7 @@ namespace Floating
             // Starts tilted by 0.03 radians about the axis Forward × Up, overwriting the identity
             // set just above.
             q = Quaternion.CreateFromAxisAngle(Vector3.Cross(Vector3.Forward, Vector3.Up), 0.03f);
-            ssam = 0.01f;
+            inverseMass = 0.01f;
             p = new Vector3(1, 0, 1.1f);
             L = new Vector3(0, 1, 0);
             hitpoint = new Vector3[4];
@@ -90,8 +90,8 @@ namespace Floating
             Vector3 torque = Vector3.Zero;
             Matrix rotMatrix = Matrix.CreateFromQuaternion(q) * Matrix.CreateTranslation(x);
             force = Vector3.Zero;
-            // Gravity is -0.098 / ssam; with ssam = 0.01 that is -9.8.
-            force += Vector3.Up * (-0.098f / ssam);
+            // Gravity is -0.098 / inverseMass; with inverseMass = 0.01 that is -9.8.
+            force += Vector3.Up * (-0.098f / inverseMass);
             for (int i = 0; i < 4;i++ )
             {
                 Vector3 point = Vector3.Transform(hitpoint[i], rotMatrix);
@@ -107,7 +107,7 @@ namespace Floating
 
             // Position advances with the momentum from the previous step, before this frame's
             // force is applied.
-            x += p * ssam * (float)gt.ElapsedGameTime.TotalSeconds;
+            x += p * inverseMass * (float)gt.ElapsedGameTime.TotalSeconds;
 
             // Unlike position, the turn uses this frame's torque at once: turning with the old L
             // would let the stiff pitch of the long hull grow every step.
