@@ -11,7 +11,7 @@ namespace Floating
     /// </summary>
     class Boat
     {
-        private Model memodel;
+        private Model model;
         private Vector3[] hitpoint;
         Vector3 x;
         Vector3 p;
@@ -52,7 +52,7 @@ namespace Floating
 
         public void setModel(Model m)
         {
-            memodel = m;
+            model = m;
         }
         /// <summary>
         /// The impulse is held only until the next Update, which adds it to momentum once and
@@ -67,7 +67,7 @@ namespace Floating
         public void Draw(Matrix inview, Matrix inproj)
         {
             Matrix m;
-            foreach (ModelMesh mesh in memodel.Meshes)
+            foreach (ModelMesh mesh in model.Meshes)
             {
                 foreach (BasicEffect be in mesh.Effects)
                 {

@@ -15,7 +15,7 @@ namespace Floating
         GraphicsDeviceManager graphics;
         SpriteBatch spriteBatch;
 
-        Boat hc;
+        Boat boat;
         Ocean oc;
         Matrix view;
         Matrix proj;
@@ -56,10 +56,10 @@ namespace Floating
             spriteBatch = new SpriteBatch(GraphicsDevice);
             // The boat is created with its model here, so Update and Draw assume LoadContent has
             // already run.
-            hc = new Boat();
+            boat = new Boat();
             {
                 Model model = Content.Load<Model>("sub");
-                hc.setModel(model);
+                boat.setModel(model);
             }
         }
 
@@ -87,15 +87,15 @@ namespace Floating
             // momentum, applied on every frame the key is down.
             if (kstate.IsKeyDown(Keys.Space))
             {
-                hc.Strike(Vector3.Up, new Vector3(1f, 0, 1f));
+                boat.Strike(Vector3.Up, new Vector3(1f, 0, 1f));
             }
             if (kstate.IsKeyDown(Keys.W))
             {
-                hc.Strike(Vector3.Down, new Vector3(1f, 0, 1f));
+                boat.Strike(Vector3.Down, new Vector3(1f, 0, 1f));
             }
             // Keys are read before the boat is updated, so a strike takes effect in this same
             // frame.
-            hc.Update(gameTime);
+            boat.Update(gameTime);
 
             base.Update(gameTime);
         }
@@ -110,7 +110,7 @@ namespace Floating
 
             // The ocean is drawn first so that the boat's hull shows against the sea surface.
             oc.Draw(graphics, view, proj);
-            hc.Draw(view, proj);
+            boat.Draw(view, proj);
 
             base.Draw(gameTime);
         }
