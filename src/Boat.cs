@@ -89,7 +89,6 @@ namespace Floating
             Vector3 force = Vector3.Zero;
             Vector3 torque = Vector3.Zero;
             Matrix rotMatrix = Matrix.CreateFromQuaternion(q) * Matrix.CreateTranslation(x);
-            force = Vector3.Zero;
             // Gravity is -0.098 / inverseMass; with inverseMass = 0.01 that is -9.8.
             force += Vector3.Up * (-0.098f / inverseMass);
             for (int i = 0; i < 4;i++ )

@@ -57,10 +57,8 @@ namespace Floating
             // The boat is created with its model here, so Update and Draw assume LoadContent has
             // already run.
             boat = new Boat();
-            {
-                Model model = Content.Load<Model>("sub");
-                boat.setModel(model);
-            }
+            Model model = Content.Load<Model>("sub");
+            boat.setModel(model);
         }
 
         /// <summary>
