@@ -12,7 +12,8 @@ namespace Floating.Tests
     [Collection("Game")]
     public class BoatTests
     {
-        // Boat's constants: inverseMass 0.01 turns momentum into velocity; gravity is 0.098 / inverseMass.
+        // Boat's constants: inverseMass 0.01 turns momentum into velocity; gravity is
+        // 0.098 / inverseMass.
         const float inverseMass = 0.01f;
         const float gravity = 0.098f / inverseMass;
         static readonly GameTime step = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60));
@@ -74,8 +75,8 @@ namespace Floating.Tests
             upThenDown.Strike(Vector3.Up, Vector3.Zero);
             upThenDown.Strike(Vector3.Down, Vector3.Zero);
             // The first Update moves with the old momentum and then adds the impulse; the second
-            // moves by the impulse times inverseMass times the step more; the third adds as much again,
-            // not twice as much, since the impulse was cleared.
+            // moves by the impulse times inverseMass times the step more; the third adds as much
+            // again, not twice as much, since the impulse was cleared.
             float moved = 1 * inverseMass * dt;
             for (int i = 1; i <= 3; i++)
             {
@@ -156,8 +157,8 @@ namespace Floating.Tests
                 }
             }
             Assert.True(y[0] > 0.6f, "clear of the water at " + y[0]);
-            // Gravity alone accelerates the height by -gravity * inverseMass; over steps of one second
-            // the second difference of the height is that acceleration times 1 squared.
+            // Gravity alone accelerates the height by -gravity * inverseMass; over steps of one
+            // second the second difference of the height is that acceleration times 1 squared.
             Assert.Equal(-gravity * inverseMass * (60 * dt) * (60 * dt), y[2] - 2 * y[1] + y[0], 0.0001f);
         }
     }
